@@ -104,9 +104,7 @@ namespace SolvoRa
                                 playlist.Add(pos, item);
                             }
 
-                            // The switch is case-sensitive although the regex ignores case, so a
-                            // line like "title1=" matches but sets nothing.
-                            switch (type)
+                            switch (System.Globalization.CultureInfo.InvariantCulture.TextInfo.ToTitleCase(type.ToLowerInvariant()))
                             {
                                 case "File":
                                     item.Url = value;

@@ -1,4 +1,5 @@
 using System;
+using System.Xml;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
