@@ -31,8 +31,8 @@ namespace Phone
         {
             Install();
             var app = new App();
-            var shown = app.MainPage;
-            if (shown is CarouselPage carousel)
+            var shown = Current(app);
+            if (app.MainPage is CarouselPage carousel)
                 carousel.CurrentPageChanged += (s, e) =>
                 {
                     shown.SendDisappearing();
