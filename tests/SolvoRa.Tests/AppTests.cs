@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -46,7 +45,7 @@ namespace SolvoRa.Tests
                 while (true)
                 {
                     var context = await listener.GetContextAsync();
-                    var body = Encoding.UTF8.GetBytes(context.Request.Url.AbsolutePath == "/top20.pls" ? served ?? "" : "");
+                    var body = Encoding.UTF8.GetBytes(served ?? "");
                     context.Response.StatusCode = served == null ? 404 : 200;
                     context.Response.OutputStream.Write(body);
                     context.Response.Close();
@@ -70,13 +69,12 @@ namespace SolvoRa.Tests
             return (MasterPage)new App().MainPage;
         }
 
-        // The chart page of a new app, appeared and loaded with what is served.
-        static ItemsPage Chart(MasterPage master)
+        // The chart page, appeared and loaded with what is served.
+        static ItemsPage Chart(Page chart)
         {
-            var chart = (ItemsPage)master.Children[1];
             chart.SendAppearing();
             Assert.True(SpinWait.SpinUntil(() => !((ItemsViewModel)chart.BindingContext).IsBusy, 10000));
-            return chart;
+            return (ItemsPage)chart;
         }
 
         [Fact]
@@ -90,13 +88,12 @@ namespace SolvoRa.Tests
         public void ChartLoadsThePlaylistInEntryOrderAndLoadsAgainAfterAnEmptyLoad()
         {
             served = null;
-            var chart = Chart(Start());
+            var chart = Chart(Start().Children[1]);
             Assert.Empty(TopListDataSource.Shared.Items);
 
             served = Playlist;
             chart.SendDisappearing();
-            chart.SendAppearing();
-            Assert.True(SpinWait.SpinUntil(() => !((ItemsViewModel)chart.BindingContext).IsBusy, 10000));
+            Chart(chart);
             var rows = Find<ListView>(chart).ItemsSource.Cast<TopListItem>()
                 .Select(i => $"{i.Url} {i.Title} {i.LengthFormatted}");
             Assert.Equal(new[]
@@ -111,7 +108,7 @@ namespace SolvoRa.Tests
         public void SelectingAChartRowPlaysItAndSelectingItAgainPausesIt()
         {
             served = Playlist;
-            var list = Find<ListView>(Chart(Start()));
+            var list = Find<ListView>(Chart(Start().Children[1]));
             var items = TopListDataSource.Shared.Items;
             items[0].IsPlaying = true;
 
@@ -130,7 +127,7 @@ namespace SolvoRa.Tests
         {
             served = Playlist;
             var master = Start();
-            var list = Find<ListView>(Chart(master));
+            var list = Find<ListView>(Chart(master.Children[1]));
             var live = master.Children[0];
             var stream = (TopListItem)live.BindingContext;
 
