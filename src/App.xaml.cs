@@ -13,11 +13,12 @@ namespace SolvoRa
         {
             try
             {
-                // A XAML load failure is ignored, so startup continues with the main page.
+                // A XAML load failure is reported, and startup continues with the main page.
                 InitializeComponent();
             }
             catch (Exception x)
             {
+                Console.WriteLine(x);
             }
 
             MainPage = new MasterPage();
