@@ -18,7 +18,7 @@ namespace SolvoRa.Views
             var fade = false;
             // Cycle length in ms. Each pass also gives a rate of 15 ms, so about 100 ticks of 0.01
             // opacity each.
-            var s = 1500f;
+            var length = 1500f;
 
             // Repeats forever because the repeat callback returns true. The finished callback
             // flips the direction, so the arrows fade out and back in on each pass.
@@ -31,7 +31,7 @@ namespace SolvoRa.Views
 
                 navLeft.Opacity = navRight.Opacity;
 
-            }, (uint)(s/100), (uint)s, null, (d,b) => fade = !fade, new Func<bool>(() => true));
+            }, (uint)(length/100), (uint)length, null, (d,b) => fade = !fade, () => true);
         }
 
         void navLeftTapped(object sender, EventArgs e)
