@@ -83,9 +83,9 @@ namespace SolvoRa
                 {
                     var playlistResponse = await httpClient.GetAsync("http://radio.example/top20.pls");
                     var playlistContents = await playlistResponse.Content.ReadAsByteArrayAsync();
-                    string playlistLines = Encoding.UTF8.GetString(playlistContents);
+                    string playlistText = Encoding.UTF8.GetString(playlistContents);
 
-                    foreach (var line in playlistLines.Split(new char[] { '\n', '\r' }))
+                    foreach (var line in playlistText.Split(new char[] { '\n', '\r' }))
                     {
                         // Matches "File3=...", "Title3=..." or "Length3=..." lines; other lines
                         // such as the header or NumberOfEntries are skipped.
