@@ -7,30 +7,30 @@ namespace SolvoRa
         public MainPage()
         {
             // Only iOS wraps the pages in NavigationPage and sets tab icons.
-            Page page, secondPage = null;
+            Page itemsPage, aboutPage = null;
 
             switch (Device.RuntimePlatform)
             {
                 case Device.iOS:
-                    page = new NavigationPage(new Views.ItemsPage()) { Title = "Browse" };
-                    secondPage = new NavigationPage(new AboutPage()) { Title = "About" };
-                    page.Icon = "tab_feed.png";
-                    secondPage.Icon = "tab_about.png";
+                    itemsPage = new NavigationPage(new Views.ItemsPage()) { Title = "Browse" };
+                    aboutPage = new NavigationPage(new AboutPage()) { Title = "About" };
+                    itemsPage.Icon = "tab_feed.png";
+                    aboutPage.Icon = "tab_about.png";
                     break;
                 default:
-                    page = new Views.ItemsPage
+                    itemsPage = new Views.ItemsPage
                     {
                         Title = "Browse",
                     };
-                    secondPage = new AboutPage
+                    aboutPage = new AboutPage
                     {
                         Title = "About",
                     };
                     break;
-            };
+            }
 
-            Children.Add(page);
-            Children.Add(secondPage);
+            Children.Add(itemsPage);
+            Children.Add(aboutPage);
 
             // The tabbed page's title mirrors the selected child's title.
             Title = Children[0].Title;
